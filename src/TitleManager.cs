@@ -23,8 +23,13 @@ public class TitleManager : MonoBehaviour {
 		Debug.Log("TitleManager start");
 		yield return new WaitForSeconds(0.3f);
 		
-		// Only one thing is shown: the promotion first, else the bonus, else the ads; the yield
-		// break keeps the ads hidden behind either of the first two.
+		// Only one thing is shown: the day's notice first (its Close sends Boot again), then the
+		// promotion, else the bonus, else the ads; the yield break keeps the ads hidden behind them.
+		if(notification.ableDisplay())
+		{
+			notification.Display();
+			yield break;
+		}
 		if(actad.ableDisplay())
 		{
 			Debug.Log("TitleManager actad display");

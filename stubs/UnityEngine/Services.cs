@@ -145,7 +145,11 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
+		public static void LogException(Exception e)
+		{
+			string[] stack = (e.StackTrace ?? string.Empty).Split('\n');
+			Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + (stack[0].Length > 0 ? " (" + stack[0].Trim() + ")" : string.Empty));
+		}
 	}
 
 	/// <summary>An orthographic pixel camera: screen point = world point minus the camera's position.</summary>
