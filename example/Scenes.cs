@@ -68,6 +68,7 @@ public static class Scenes
 	{
 		Add<PlayerDataCreat>(cam);
 		Add<LoadXml>(cam);
+		Add<RankingMemberCheck>(cam);
 		TitleManager title = Add<TitleManager>(cam);
 		title.notification = Make("Notification", null, new Vector3(-640, 940, -8), typeof(Notification)).GetComponent<Notification>();
 		title.notification.titleManager = cam;
@@ -277,6 +278,7 @@ public static class Scenes
 	static void Result()
 	{
 		Add<GameOverAnimation>(cam);
+		Add<RankingMemberCheck>(cam);
 		Add<GameOverCharSelect>(cam);
 		Make("Score", null, Vector3.zero, typeof(tk2dTextMesh), typeof(DisplayScore));
 		Make("Twitter", null, Vector3.zero, typeof(EndTwitter)).GetComponent<EndTwitter>().text = Make("TwitterText", null, Vector3.zero, typeof(TextMesh));

@@ -358,7 +358,7 @@ namespace UnityEngine
 		{
 			if (c.wait is WaitForSeconds) return Time.time >= c.waitUntil;
 			if (c.wait is Coroutine) return ((Coroutine)c.wait).done;
-			if (c.wait is WWW) return ((WWW)c.wait).isDone;
+			if (c.wait is WWW) return ((WWW)c.wait).Finish();
 			return true;
 		}
 

@@ -27,6 +27,7 @@ namespace UnityEngine
 	public sealed class WWW : YieldInstruction
 	{
 		volatile bool done;
+		readonly Thread thread;
 		string body = string.Empty;
 		string failure;
 
@@ -37,11 +38,19 @@ namespace UnityEngine
 		WWW(string url, byte[] post)
 		{
 			this.url = url;
-			Thread thread = new Thread(() => Fetch(post)) { IsBackground = true };
+			thread = new Thread(() => Fetch(post)) { IsBackground = true };
 			thread.Start();
 		}
 
 		public string url { get; private set; }
+
+		// Frames here run faster than real time: a coroutine waiting on the request holds the
+		// frame until it is done (at most 30 s), so it resumes on the frame after, every run.
+		internal bool Finish()
+		{
+			thread.Join(30000);
+			return done;
+		}
 		public bool isDone { get { return done; } }
 		public string text { get { return body; } }
 
