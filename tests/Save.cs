@@ -1,15 +1,60 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts each test on an empty engine and an empty save file.</summary>
+/// <summary>
+/// Starts each test on an empty engine and an empty save file. The stand-in server is started once,
+/// on a free port of 127.0.0.1, and http_proxy points the game at it before any request is made.
+/// </summary>
 public abstract class GameTest
 {
+	protected static readonly string Proxy;
+
+	static GameTest()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Process server = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe") + " " + port) { UseShellExecute = false, RedirectStandardOutput = true });
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
+		server.OutputDataReceived += (s, e) => { };
+		server.BeginOutputReadLine();
+		Proxy = "http://127.0.0.1:" + port;
+		Environment.SetEnvironmentVariable("http_proxy", Proxy);
+		for (int i = 0; i < 100; i++)
+		{
+			try { new TcpClient("127.0.0.1", port).Close(); break; }
+			catch (SocketException) { System.Threading.Thread.Sleep(100); }
+		}
+	}
+
+	/// <summary>What the stand-in server stored for this player from a report path.</summary>
+	protected static string Stored(string url)
+	{
+		using (WebClient web = new WebClient()) return web.DownloadString(url + "?myHash=" + PlayerPrefs.GetString("myHash"));
+	}
+
+	/// <summary>Runs the host's commands and returns what the game printed meanwhile.</summary>
+	protected static string Play(params string[] commands)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { foreach (string command in commands) Host.Run(command); }
+		finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
 	protected GameTest()
 	{
+		Scenes.Setup();
 		Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), "game-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".txt"));
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();

@@ -15,7 +15,6 @@ public class TitleTests : GameTest
 	[Fact]
 	public void TheDaysNoticeThenTheBonusThenOnALaterRunTheAds()
 	{
-		Scenes.Setup();
 		Host.Start("Title");
 		Engine.Frames(30);
 
@@ -45,7 +44,6 @@ public class TitleTests : GameTest
 	[Fact]
 	public void ThePromotionShowsOnlyWhenItsPackageAndRateAreSet()
 	{
-		Scenes.Setup();
 		Host.Start("Title");
 		Engine.Frames(30);
 		Host.Run("send Notification Close");

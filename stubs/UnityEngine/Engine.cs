@@ -409,7 +409,9 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (script && (!f.IsPublic || f.IsNotSerialized)) continue;
-					f.SetValue(to, CopyValue(f.GetValue(from), map));
+					// The engine serializes a script's null string as an empty one.
+					object value = script && f.FieldType == typeof(string) ? f.GetValue(from) ?? string.Empty : f.GetValue(from);
+					f.SetValue(to, CopyValue(value, map));
 				}
 			if (from is Behaviour) ((Behaviour)to).enabled = ((Behaviour)from).enabled;
 		}
