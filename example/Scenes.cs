@@ -23,7 +23,7 @@ public static class Scenes
 			go.AddComponent<tk2dSpriteAnimator>();
 			go.AddComponent<tk2dButton>();
 		};
-		Physics.gravity = new Vector3(0, -1500, 0);
+		Physics.gravity = new Vector3(0, -500, 0);
 	}
 
 	public static void Build(string scene)
@@ -95,10 +95,11 @@ public static class Scenes
 		ScoreManager score = Make("ScoreNum", null, Vector3.zero, typeof(tk2dTextMesh), typeof(ScoreManager)).GetComponent<ScoreManager>();
 		score.star = star;
 		score.MainCamera = cam;
+		typeof(TManager).GetField("scoreMng").SetValue(manager, score.gameObject);
 		Make("Life", null, Vector3.zero, typeof(PlayerLifeManager));
 		Make("FeverButton", null, Vector3.zero);
-		Make("WireFst", null, Vector3.zero, typeof(LineRenderer));
-		Make("WireSec", null, Vector3.zero, typeof(LineRenderer));
+		Make("WireFst", null, Vector3.zero, typeof(LineRenderer), typeof(Wire));
+		Make("WireSec", null, Vector3.zero, typeof(LineRenderer), typeof(Wire));
 		Make("DamageEffect", null, Vector3.zero, typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(Renderer), typeof(EffectsPlayer));
 		GameObject pick = Box(Make("Star", null, new Vector3(560, -9200, 0), typeof(Renderer), typeof(GetStar)), new Vector3(80, 80, 10), true);
 		pick.GetComponent<GetStar>().viewCamera = ui.camera;
@@ -214,17 +215,24 @@ public static class Scenes
 	static void Giants()
 	{
 		foreach (string name in new[] { "Giant0", "Giant1", "Giant2", "Giant3", "Giant4", "YoppiGiant", "SmileGiant0", "SmileGiant1", "SmileGiant2", "TrainGiant0", "TrainGiant1", "TrainGiant2" })
-			Prefab(Giant(name, name == "Giant3" ? typeof(MutantGiantMove) : null), true);
+			Prefab(Giant(name, typeof(GiantMove), name == "Giant3" ? typeof(MutantGiantMove) : null), true);
 	}
 
-	public static GameObject Giant(string name, Type script)
+	public static GameObject Giant(string name, params Type[] scripts)
 	{
 		GameObject g = Make(name, null, new Vector3(1800, 300, 0), typeof(Rigidbody), typeof(Renderer), typeof(AudioSource), typeof(tk2dSpriteAnimator));
 		g.tag = "Enemy";
 		g.rigidbody.useGravity = false;
-		Box(Make("WeakPoint", g, new Vector3(-40, 200, 0)), new Vector3(80, 80, 40), true);
-		Box(Make("EnemyAttack", g, new Vector3(-60, 0, 0), typeof(EnemyAttack)), new Vector3(80, 300, 40), true);
-		if (script != null) g.AddComponent(script);
+		Box(g, new Vector3(200, 500, 40), true);
+		GameObject weak = Box(Make("WeakPoint", g, new Vector3(-40, 200, 0)), new Vector3(80, 80, 40), true);
+		GameObject attack = Box(Make("EnemyAttack", g, new Vector3(-60, 0, 0), typeof(EnemyAttack)), new Vector3(80, 300, 40), true);
+		foreach (Type script in scripts)
+		{
+			if (script == null) continue;
+			Component c = g.AddComponent(script);
+			if (script.GetField("weakPoint") != null) script.GetField("weakPoint").SetValue(c, weak);
+			if (script.GetField("attackCollider") != null) script.GetField("attackCollider").SetValue(c, attack);
+		}
 		return g;
 	}
 
@@ -252,7 +260,6 @@ public static class Scenes
 		manager.StageName = Make("StageName", null, Vector3.zero, typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
 		manager.playtimeobj = Make("PlayTime", null, Vector3.zero, typeof(PlayTime)).GetComponent<PlayTime>();
 		manager.playtimeobj.manager = manager;
-		manager.scoreMng = GameObject.Find("ScoreNum");
 		manager.scoreNum = manager.scoreMng.GetComponent<tk2dTextMesh>();
 		manager.fire_sparks = Make("FireSparks", null, Vector3.zero, typeof(FireSparks));
 		manager.fire_sparks.SetActive(false);
