@@ -23,7 +23,7 @@ public static class Scenes
 			go.AddComponent<tk2dSpriteAnimator>();
 			go.AddComponent<tk2dButton>();
 		};
-		Physics.gravity = new Vector3(0, -500, 0);
+		Physics.gravity = new Vector3(0, -400, 0);
 	}
 
 	public static void Build(string scene)
@@ -163,6 +163,7 @@ public static class Scenes
 		{
 			parts["Conny"] = Make("Conny", p, new Vector3(-80, 40, 0), typeof(Renderer), typeof(tk2dSpriteAnimator), typeof(PlayerConnyController));
 			parts["Conny"].GetComponent<PlayerConnyController>().wire = Make("ConnyWire", parts["Conny"], Vector3.zero, typeof(LineRenderer));
+			parts["Conny"].renderer.enabled = parts["Conny"].GetComponent<PlayerConnyController>().wire.renderer.enabled = false;
 		}
 		if (name == "hanji") parts["HanjiParts"] = Make("HanjiParts", p, Vector3.zero, typeof(PlayerHanjiPartsController));
 		if (rivay)
