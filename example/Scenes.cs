@@ -36,12 +36,14 @@ public static class Scenes
 		{
 			case "Title": Title(); break;
 			case "ModeSelect":
-				Add<ModeButtonManager>(cam);
-				Make("StoryModeSelect", null, Vector3.zero, typeof(StoryModeSelect));
+				Hidden(Add<ModeButtonManager>(cam), true, "Election");
+				Hidden(Make("StoryModeSelect", null, Vector3.zero, typeof(StoryModeSelect)).GetComponent<StoryModeSelect>(), true, "window");
 				break;
 			case "CharacterSelect":
-				Add<CharSelectButtons>(cam);
-				Make("Confirm", null, Vector3.zero, typeof(Confirm)).GetComponent<Confirm>().maincam = cam;
+				Hidden(Add<CharSelectButtons>(cam), false, "mikasa", "mikasaButton", "jean", "jeanButton", "ani", "aniButton", "rivay", "rivayButton", "hanji", "hanjiButton");
+				Confirm confirm = Make("Confirm", null, Vector3.zero, typeof(Confirm)).GetComponent<Confirm>();
+				confirm.maincam = cam;
+				Hidden(confirm, true, "window");
 				break;
 			case "Tutorial": Add<TutorialPage>(cam); break;
 			case "GameMain":
@@ -285,9 +287,9 @@ public static class Scenes
 
 	static void Result()
 	{
-		Add<GameOverAnimation>(cam);
+		Hidden(Add<GameOverAnimation>(cam), true, "AdIcon", "AdWebVewTop", "AdBottom");
 		Add<RankingMemberCheck>(cam);
-		Add<GameOverCharSelect>(cam);
+		Hidden(Add<GameOverCharSelect>(cam), false, "Elen", "Mikasa", "Jean", "Ani", "Rivay", "Hanji");
 		Make("Score", null, Vector3.zero, typeof(tk2dTextMesh), typeof(DisplayScore));
 		Make("Twitter", null, Vector3.zero, typeof(EndTwitter)).GetComponent<EndTwitter>().text = Make("TwitterText", null, Vector3.zero, typeof(TextMesh));
 	}
@@ -302,6 +304,18 @@ public static class Scenes
 	// ---- helpers ----
 
 	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+
+	/// <summary>Placeholders that the scene starts hidden: renderer and collider off, or the object inactive.</summary>
+	static void Hidden(MonoBehaviour script, bool inactive, params string[] fields)
+	{
+		foreach (string field in fields)
+		{
+			GameObject blank = Blank(field, null);
+			blank.renderer.enabled = blank.collider.enabled = false;
+			blank.SetActive(!inactive);
+			script.GetType().GetField(field).SetValue(script, blank);
+		}
+	}
 
 	public static GameObject Make(string name, GameObject parent, Vector3 localPosition, params Type[] components)
 	{

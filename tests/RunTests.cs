@@ -11,7 +11,7 @@ public abstract class RunTest : GameTest
 
 	protected static void StartRun(int mode, string character, string scene)
 	{
-		Host.Start("Title");
+		if (Application.loadedLevelName == string.Empty) Host.Start("Title");
 		PlayerPrefs.SetInt("Mode", mode);
 		PlayerPrefs.SetString("Char", character);
 		Application.LoadLevel(scene);
