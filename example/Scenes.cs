@@ -118,7 +118,8 @@ public static class Scenes
 		Background<MoveBackGround>("BackGround", Vector3.left * 640);
 		Background<MoveRightUpChain>("Chain", Vector3.up * 640);
 		foreach (string stage in stages) Prefab(Stage<TGenerater>(stage), true);
-		Stage<TGenerater>(stages[0]);
+		// The story manager spawns its own stage.
+		if (typeof(TManager) == typeof(GameManager)) Stage<TGenerater>(stages[0]);
 		Giants();
 		return manager;
 	}
@@ -258,7 +259,13 @@ public static class Scenes
 	static void Story()
 	{
 		GameManagerStory manager = Run<GameManagerStory, StageGeneraterStory>("StageStoryTown", "StageStorySunset", "StageStoryWallSide", "StageStoryWallOutside", "StageStoryUtgardCastle", "StageStoryUtgardCastle2");
-		Prefab(Giant("Giant5", typeof(MutantGiant2Move)), true);
+		GameObject jumper = Giant("Giant5", typeof(MutantGiant2Move));
+		jumper.GetComponent<tk2dSpriteAnimator>().Library.clips = new[]
+		{
+			Clip("walk", 30, tk2dSpriteAnimationClip.WrapMode.Once, 30, 5, "jump", 10, "canhit_start", 20, "canhit_end"),
+			Clip("down", 30, tk2dSpriteAnimationClip.WrapMode.Once, 4, 2, ""),
+		};
+		Prefab(jumper, true);
 		Prefab(Giant("Giant6", typeof(MutantGiant3Move)), true);
 		manager.StageName = Make("StageName", null, Vector3.zero, typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
 		manager.playtimeobj = Make("PlayTime", null, Vector3.zero, typeof(PlayTime)).GetComponent<PlayTime>();
@@ -266,12 +273,13 @@ public static class Scenes
 		manager.scoreNum = manager.scoreMng.GetComponent<tk2dTextMesh>();
 		manager.fire_sparks = Make("FireSparks", null, Vector3.zero, typeof(FireSparks));
 		manager.fire_sparks.SetActive(false);
+		Hidden(manager, true, "StoryClearWindow", "StoryFailWindow");
 		manager.ShingekiAd = Make("ShingekiAd", null, Vector3.zero, typeof(ShingekiAd));
 		manager.ShingekiAd.SetActive(false);
 		manager.adIconResult = Make("AdIconResult", null, Vector3.zero, typeof(NendAdIcon)).GetComponent<NendAdIcon>();
 		manager.adFull = Make("AdFull", null, Vector3.zero, typeof(AdsImobile)).GetComponent<AdsImobile>();
 		Make("Gas", null, Vector3.zero, typeof(Gas));
-		Make("GasGain", null, Vector3.zero, typeof(Renderer), typeof(BoxCollider), typeof(GasGain)).GetComponent<GasGain>().viewCamera = GameObject.Find("UICamera").camera;
+		Box(Make("GasBomb", null, new Vector3(400, -9400, 0), typeof(Renderer), typeof(GasGain)), new Vector3(80, 80, 10), true).GetComponent<GasGain>().viewCamera = GameObject.Find("UICamera").camera;
 	}
 
 	static void StorySelect()
@@ -352,7 +360,7 @@ public static class Scenes
 						for (int i = 0; i < blanks.Length; i++) blanks[i] = Blank(f.Name + i, prefab ? root : null);
 						f.SetValue(script, blanks);
 					}
-					else if (value == null && typeof(Component).IsAssignableFrom(f.FieldType))
+					else if (value == null && typeof(Component).IsAssignableFrom(f.FieldType) && Outside(f.FieldType))
 					{
 						GameObject blank = Blank(f.Name, prefab ? root : null);
 						f.SetValue(script, blank.GetComponent(f.FieldType) ?? blank.AddComponent(f.FieldType));
@@ -367,6 +375,12 @@ public static class Scenes
 		roots.Remove(go);
 		Fill(go, true);
 		return register ? Engine.RegisterPrefab(go) : Engine.MakePrefab(go);
+	}
+
+	// The engine's and the outside code's components; a field of one of the game's own scripts is linked by the scene.
+	static bool Outside(Type t)
+	{
+		return t.Assembly == typeof(GameObject).Assembly || t.Name.StartsWith("tk2d") || t == typeof(NendAdIcon) || t == typeof(AdsImobile) || t == typeof(WebViewObject);
 	}
 
 	static GameObject Blank(string name, GameObject parent)
