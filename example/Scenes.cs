@@ -91,7 +91,7 @@ public static class Scenes
 		Add<SmoothFollowCamera>(cam);
 		Characters(manager);
 		Make("StageDestroy", cam, new Vector3(-1000, 0, 100));
-		Make("Caution", null, Vector3.zero);
+		Blank("Caution", null);
 		GameObject ui = Make("UICamera", null, new Vector3(0, -10000, -10), typeof(Camera));
 		GameObject star = Make("FeverStar", null, Vector3.zero, typeof(FeverStar));
 		ScoreManager score = Make("ScoreNum", null, Vector3.zero, typeof(tk2dTextMesh), typeof(ScoreManager)).GetComponent<ScoreManager>();
@@ -99,7 +99,7 @@ public static class Scenes
 		score.MainCamera = cam;
 		typeof(TManager).GetField("scoreMng").SetValue(manager, score.gameObject);
 		Make("Life", null, Vector3.zero, typeof(PlayerLifeManager));
-		Make("FeverButton", null, Vector3.zero);
+		Blank("FeverButton", null);
 		Make("WireFst", null, Vector3.zero, typeof(LineRenderer), typeof(Wire));
 		Make("WireSec", null, Vector3.zero, typeof(LineRenderer), typeof(Wire));
 		Make("DamageEffect", null, Vector3.zero, typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(Renderer), typeof(EffectsPlayer));
