@@ -1,7 +1,9 @@
 // The host: plays the engine's part. It builds the scene that is loaded (Scenes.cs), runs frames and
 // reads commands from standard input, one a line:
 //   frames N | touch X Y | key Escape | send OBJECT MESSAGE [ARG] | type TEXT | pause | text OBJECT | pref KEY
+// OBJECT#N names the Nth active object of that name, for copies of one prefab.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -48,7 +50,7 @@ public static class Host
 				Engine.Pause();
 				break;
 			case "send":
-				GameObject target = GameObject.Find(word[1]);
+				GameObject target = Find(word[1]);
 				if (target == null) { Debug.Log("no object " + word[1]); break; }
 				int number;
 				if (word.Length < 4) target.SendMessage(word[2]);
@@ -68,15 +70,25 @@ public static class Host
 		}
 	}
 
-	/// <summary>What a player sees on the object: its text, else its sprite's name, else whether it shows.</summary>
+	/// <summary>The object of that name, or with OBJECT#N the Nth active one of that name.</summary>
+	static GameObject Find(string name)
+	{
+		int hash = name.LastIndexOf('#'), n;
+		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n)) return GameObject.Find(name);
+		List<GameObject> all = Engine.Scene.FindAll(go => go.name == name.Substring(0, hash) && go.activeInHierarchy);
+		return n >= 1 && n <= all.Count ? all[n - 1] : null;
+	}
+
+	/// <summary>What a player sees on the object: nothing while its renderer is off, else its text, else its sprite's name.</summary>
 	public static string Text(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Find(name);
 		if (go == null) return "(none)";
+		if (go.renderer != null && !go.renderer.enabled) return "(hidden)";
 		if (go.GetComponent<tk2dTextMesh>() != null && go.GetComponent<tk2dTextMesh>().text != string.Empty) return go.GetComponent<tk2dTextMesh>().text;
 		if (go.GetComponent<TextMesh>() != null) return go.GetComponent<TextMesh>().text;
 		if (go.GetComponent<tk2dSprite>() != null && go.GetComponent<tk2dSprite>().spriteName != string.Empty) return go.GetComponent<tk2dSprite>().spriteName;
-		return go.renderer != null && go.renderer.enabled ? "(shown)" : "(hidden)";
+		return go.renderer != null ? "(shown)" : "(hidden)";
 	}
 
 	/// <summary>A saved value, read through Crypt where the game keeps it so.</summary>

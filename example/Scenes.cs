@@ -94,6 +94,7 @@ public static class Scenes
 		Blank("Caution", null);
 		GameObject ui = Make("UICamera", null, new Vector3(0, -10000, -10), typeof(Camera));
 		GameObject star = Make("FeverStar", null, Vector3.zero, typeof(FeverStar));
+		Hidden(star.GetComponent<FeverStar>(), false, "star");
 		ScoreManager score = Make("ScoreNum", null, Vector3.zero, typeof(tk2dTextMesh), typeof(ScoreManager)).GetComponent<ScoreManager>();
 		score.star = star;
 		score.MainCamera = cam;
@@ -168,7 +169,11 @@ public static class Scenes
 			parts["Conny"].GetComponent<PlayerConnyController>().wire = Make("ConnyWire", parts["Conny"], Vector3.zero, typeof(LineRenderer));
 			parts["Conny"].renderer.enabled = parts["Conny"].GetComponent<PlayerConnyController>().wire.renderer.enabled = false;
 		}
-		if (name == "hanji") parts["HanjiParts"] = Make("HanjiParts", p, Vector3.zero, typeof(PlayerHanjiPartsController));
+		if (name == "hanji")
+		{
+			parts["HanjiParts"] = Make("HanjiParts", p, Vector3.zero, typeof(PlayerHanjiPartsController));
+			Hidden(parts["HanjiParts"].GetComponent<PlayerHanjiPartsController>(), false, "yari", "spin", "sakebi");
+		}
 		if (rivay)
 		{
 			parts["rivayStartFever"] = Make("RivayStartFever", p, Vector3.zero, typeof(RivayStartFever));
@@ -278,7 +283,7 @@ public static class Scenes
 		manager.ShingekiAd.SetActive(false);
 		manager.adIconResult = Make("AdIconResult", null, Vector3.zero, typeof(NendAdIcon)).GetComponent<NendAdIcon>();
 		manager.adFull = Make("AdFull", null, Vector3.zero, typeof(AdsImobile)).GetComponent<AdsImobile>();
-		Make("Gas", null, Vector3.zero, typeof(Gas));
+		Hidden(Make("Gas", null, Vector3.zero, typeof(Gas)).GetComponent<Gas>(), true, "gasNolimit");
 		Box(Make("GasBomb", null, new Vector3(400, -9400, 0), typeof(Renderer), typeof(GasGain)), new Vector3(80, 80, 10), true).GetComponent<GasGain>().viewCamera = GameObject.Find("UICamera").camera;
 	}
 
@@ -289,7 +294,10 @@ public static class Scenes
 		manager.ScrollArea = Make("ScrollableArea", null, Vector3.zero, typeof(BoxCollider), typeof(tk2dUIScrollableArea)).GetComponent<tk2dUIScrollableArea>();
 		manager.ScrollArea.contentContainer = manager.ScrollContainer;
 		Make("AdNendIcon", null, Vector3.zero, typeof(NendAdIcon));
-		GameObject button = Make("StoryStageButton", null, Vector3.zero, typeof(Renderer), typeof(BoxCollider), typeof(AudioSource), typeof(tk2dSprite), typeof(StorySelectButton));
+		GameObject button = Make("StoryStageButton", null, Vector3.zero, typeof(Renderer), typeof(BoxCollider), typeof(AudioSource), typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(StorySelectButton));
+		// The card's details show when it is opened (OpenPaper).
+		Hidden(button.GetComponent<StorySelectButton>(), false, "Title", "Infomation", "StageDescription");
+		Hidden(button.GetComponent<StorySelectButton>(), true, "closeButton", "bk", "charSelectHeader", "twitterButton");
 		Prefab(button, true);
 	}
 
@@ -313,15 +321,23 @@ public static class Scenes
 
 	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
-	/// <summary>Placeholders that the scene starts hidden: renderer and collider off, or the object inactive.</summary>
+	/// <summary>
+	/// Placeholders that the scene starts hidden: renderer and collider off, or else the object inactive;
+	/// ten for an array field. They sit under the script's object, so that a prefab's copies get their own.
+	/// </summary>
 	static void Hidden(MonoBehaviour script, bool inactive, params string[] fields)
 	{
 		foreach (string field in fields)
 		{
-			GameObject blank = Blank(field, null);
-			blank.renderer.enabled = blank.collider.enabled = false;
-			blank.SetActive(!inactive);
-			script.GetType().GetField(field).SetValue(script, blank);
+			FieldInfo f = script.GetType().GetField(field);
+			GameObject[] blanks = new GameObject[f.FieldType.IsArray ? 10 : 1];
+			for (int i = 0; i < blanks.Length; i++)
+			{
+				blanks[i] = Blank(f.FieldType.IsArray ? field + i : field, script.gameObject);
+				blanks[i].renderer.enabled = blanks[i].collider.enabled = inactive;
+				blanks[i].SetActive(!inactive);
+			}
+			f.SetValue(script, f.FieldType.IsArray ? (object)blanks : blanks[0]);
 		}
 	}
 

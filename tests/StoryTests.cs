@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -130,6 +131,39 @@ public class StoryTests : RunTest
 		Stage("StoryGasMeter", 0, "StoryGiantMax", 5);
 		Host.Run("touch 500 800");
 		Assert.Equal(20, GameObject.Find("Gas").GetComponent<Gas>().gascount);
+	}
+
+	[Fact]
+	public void AServedCardOpensAndStageFourIsClearedByCuttingItsTwoJumpers()
+	{
+		Host.Start("Title");
+		Crypt.SetInt("hightStory", 3);
+		Play("send MainCamera MoveStoryStageSelect", "frames 60");
+		Assert.Equal("(hidden)", Host.Text("Title#4"));
+		Play("send StoryStageButton(Clone)#4 OpenPaper", "frames 60");
+		Assert.Equal("奇行種を2体討伐せよ", Host.Text("Title#4"));
+		Assert.NotNull(GameObject.Find("closeButton"));
+
+		Play("send StoryStageButton(Clone)#4 moveStoryStageChar1", "frames 60");
+		Assert.Equal("GameMainStory", Application.loadedLevelName);
+		GameObject bomb = GameObject.Find("GasBomb");
+		for (int cut = 0; cut < 2; cut++)
+		{
+			GameObject jumper = null;
+			for (int i = 0; i < 6000 && jumper == null && !Ended; i++)
+			{
+				if (bomb.renderer.enabled) Host.Run("touch 400 600");
+				else if (i % 20 == 0) Host.Run("touch 500 800");
+				else Engine.Frame();
+				jumper = Array.Find(GameObject.FindGameObjectsWithTag("Enemy"), g => g.name == "Giant5(Clone)" && g.GetComponent<tk2dSpriteAnimator>().IsPlaying("walk"));
+			}
+			Assert.False(Ended);
+			jumper.SendMessage("HitDamage");
+		}
+		Assert.True(Ended);
+		Engine.Frames(60);
+		Assert.True(Manager.StoryClearWindow.activeSelf);
+		Assert.Equal(4, Crypt.GetInt("hightStory"));
 	}
 
 	[Fact]

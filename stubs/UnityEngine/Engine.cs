@@ -29,6 +29,8 @@ namespace UnityEngine
 		/// <summary>Called on each new blank placeholder, so the host can give it the outside code's components.</summary>
 		public static Action<GameObject> PlaceholderMade;
 		public static int FrameCount;
+		/// <summary>The scene's objects in the order they were made; the host picks the Nth of a name from it.</summary>
+		public static List<GameObject> Scene { get { return scene; } }
 
 		/// <summary>Forgets every object, prefab, input and the time, and reloads PlayerPrefs from its file.</summary>
 		public static void Reset()

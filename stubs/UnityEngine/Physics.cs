@@ -103,13 +103,22 @@ namespace UnityEngine
 				go.transform.position += body.velocity * dt;
 			}
 			List<Collider> all = Colliders();
+			HashSet<Collider> live = new HashSet<Collider>(all);
+			// A zero-size box (a blank placeholder's) touches nothing, so it stays out of the pair test.
+			List<Shape> shapes = new List<Shape>();
+			foreach (Collider c in all)
+			{
+				Shape s = new Shape { collider = c, body = c.attachedRigidbody };
+				c.Box(out s.min, out s.max);
+				if (s.max.x - s.min.x > 0) shapes.Add(s);
+			}
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
-			for (int i = 0; i < all.Count; i++)
-				for (int j = i + 1; j < all.Count; j++)
+			for (int i = 0; i < shapes.Count; i++)
+				for (int j = i + 1; j < shapes.Count; j++)
 				{
-					Collider a = all[i], b = all[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if ((ra == null && rb == null) || ra == rb || !Overlap(a, b)) continue;
+					Shape sa = shapes[i], sb = shapes[j];
+					if ((sa.body == null && sb.body == null) || sa.body == sb.body || !Overlap(sa, sb)) continue;
+					Collider a = sa.collider, b = sb.collider;
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
 					now.Add(pair);
 					bool trigger = a.isTrigger || b.isTrigger;
@@ -119,7 +128,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Collider, Collider> pair in touching)
 			{
 				Collider a = pair.Key, b = pair.Value;
-				if (now.Contains(pair) || !all.Contains(a) || !all.Contains(b)) continue;
+				if (now.Contains(pair) || !live.Contains(a) || !live.Contains(b)) continue;
 				Tell(a, b, a.isTrigger || b.isTrigger ? "OnTriggerExit" : "OnCollisionExit");
 			}
 			touching = now;
@@ -149,13 +158,11 @@ namespace UnityEngine
 					Engine.InvokeIfPresent((MonoBehaviour)c, message, arg);
 		}
 
-		static bool Overlap(Collider a, Collider b)
+		struct Shape { public Collider collider; public Rigidbody body; public Vector3 min, max; }
+
+		static bool Overlap(Shape a, Shape b)
 		{
-			Vector3 amin, amax, bmin, bmax;
-			a.Box(out amin, out amax);
-			b.Box(out bmin, out bmax);
-			if (amax.x - amin.x <= 0 || bmax.x - bmin.x <= 0) return false;
-			return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z <= bmax.z && bmin.z <= amax.z;
+			return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
