@@ -193,9 +193,11 @@ public class PlayerController : MonoBehaviour {
 			}
 			else{
 				rigidbody.useGravity = false;
+				rigidbody.velocity = Vector3.zero;
 				onMove = false;
-				// Climbs at 550 units per second to the start height; MoveTowards lands exactly on
-				// the target, so the equality check further down does fire.
+				// Climbs at 550 units per second to the start height, with the fall speed zeroed so
+				// the physics does not pull it back; MoveTowards lands exactly on the target, so the
+				// equality check further down does fire.
 				transform.position = Vector3.MoveTowards(transform.position,new Vector3(transform.position.x,feaverStartHeight,pos.z),Time.deltaTime*550);
 				if(transform.position.y == feaverStartHeight){
 					feverEffect.SendMessage("OnEmit");
@@ -294,7 +296,8 @@ public class PlayerController : MonoBehaviour {
 
 
 	void Move(){
-		onMove = true;
+		// A wire that takes hold after a hit leaves the player falling.
+		onMove = !onDamage;
 		if(!anim.IsPlaying("Attack") && !onDamage){
 			anim.Play("wireMove");
 			wireEffect.SendMessage("OnEmitGas");

@@ -125,6 +125,43 @@ public class RunTests : RunTest
 	}
 
 	[Fact]
+	public void AFeverStartedInAFallClimbsToItsHeightAndEnds()
+	{
+		StartRun(0, "Mikasa", "GameMain");
+		PlayerController player = Player.GetComponent<PlayerController>();
+		Engine.Frames(60);
+		Assert.True(Player.rigidbody.velocity.y < -100);
+		for (int i = 0; i < 5; i++) Host.Run("send FeverStar CountStar");
+		// From the ground to the fever height at 550 a second.
+		for (int i = 0; i < 45 && player.onStartFever; i++) Engine.Frame();
+		Assert.False(player.onStartFever);
+		for (int i = 0; i < 600 && !player.onFever; i++) Engine.Frame();
+		Assert.True(player.onFever);
+		for (int i = 0; i < 600 && player.onFever; i++) Engine.Frame();
+		Assert.False(player.onFever);
+		Assert.False(player.onStartFever);
+	}
+
+	[Fact]
+	public void AHitWhileAWireFliesEndsInTheFall()
+	{
+		StartRun(0, "Elen", "GameMain");
+		PlayerController player = Player.GetComponent<PlayerController>();
+		Host.Run("touch 500 800");
+		Engine.Frames(40);
+		Host.Run("touch 500 800");
+		Vector3 hook = Camera.main.ScreenToWorldPoint(new Vector2(500, 800));
+		Transform wire = GameObject.Find("WireSec").transform;
+		// The giant's attack lands on the frame the second hook takes hold.
+		while (Vector3.Distance(wire.position, new Vector3(hook.x, hook.y, 0)) > 100) Engine.Frame();
+		GiantAttacks();
+		Assert.Equal(4, Lives);
+		for (int i = 0; i < 600 && player.onDamage; i++) Engine.Frame();
+		Assert.False(player.onDamage);
+		Assert.False(player.onMove);
+	}
+
+	[Fact]
 	public void ALifePickUpGivesALifeBackButNotAboveFive()
 	{
 		StartRun(0, "Elen", "GameMain");

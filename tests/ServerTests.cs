@@ -103,7 +103,7 @@ public class RankingTests : GameTest
 		Play("type Mikasa", "touch 325 345", "touch 235 345", "frames 3");
 		Assert.Equal("Ranking", Application.loadedLevelName);
 		Assert.Equal("Mikasa", PlayerPrefs.GetString("myName"));
-		Assert.Equal("Mikasa", Host.Text("myName"));
+		Assert.Equal("Mikasa訓練兵", Host.Text("myName"));
 		Assert.Equal("120", Host.Text("myScore"));
 		int rank = int.Parse(Host.Text("myRank"));
 		Assert.Equal("Mikasa", Host.Text("rankingNameList" + (rank - 1)));

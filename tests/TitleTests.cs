@@ -42,6 +42,25 @@ public class TitleTests : GameTest
 	}
 
 	[Fact]
+	public void EachDaysBonusGoesToACharacterThePlayerHasAndLevelupCreditsIt()
+	{
+		Host.Start("Title");
+		Crypt.SetString("aniMission", "complete");
+		Engine.Frames(30);
+		Host.Run("send Notification Close");
+		for (int day = 0; day < 12; day++)
+		{
+			Engine.Frames(30);
+			Assert.Contains(Crypt.GetInt("BonusType"), new[] { 1, 4 });
+			Crypt.SetString("lastBonusDate", string.Empty);
+			Application.LoadLevel("Title");
+		}
+		Application.LoadLevel("Levelup");
+		Engine.Frames(600);
+		Assert.Equal(100, Crypt.GetInt("c1total") + Crypt.GetInt("c4total"));
+	}
+
+	[Fact]
 	public void ThePromotionShowsOnlyWhenItsPackageAndRateAreSet()
 	{
 		Host.Start("Title");

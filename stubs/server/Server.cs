@@ -110,7 +110,8 @@ public static class Server
 	}
 
 	// Keeps the best score per mode, and answers the top ten names, their scores, then the caller's
-	// name, score and rank: name=n1,..,n10&score=s1,..,s10&mynam=NAME&mysco=SCORE&myran=RANK&mysuf=
+	// name, score, place and the rank title it sent (encrypted with the game's Crypt) as the suffix:
+	// name=n1,..,n10&score=s1,..,s10&mynam=NAME&mysco=SCORE&myran=PLACE&mysuf=RANK
 	static string ScoreList(Dictionary<string, string> form)
 	{
 		string hash = Field(form, "myHash"), mode = Field(form, "mode");
@@ -125,7 +126,7 @@ public static class Server
 		while (top.Count < 10) { top.Add(string.Empty); scores.Add(string.Empty); }
 		int rank = order.FindIndex(p => p.Key == hash) + 1;
 		return "name=" + string.Join(",", top) + "&score=" + string.Join(",", scores)
-			+ "&mynam=" + Name(hash) + "&mysco=" + board[hash] + "&myran=" + rank + "&mysuf=";
+			+ "&mynam=" + Name(hash) + "&mysco=" + board[hash] + "&myran=" + rank + "&mysuf=" + Crypt.Decrypt(Field(form, "rank"));
 	}
 
 	static string ShareMessage(Dictionary<string, string> form)
