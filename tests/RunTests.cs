@@ -153,7 +153,7 @@ public class RunTests : RunTest
 		Vector3 hook = Camera.main.ScreenToWorldPoint(new Vector2(500, 800));
 		Transform wire = GameObject.Find("WireSec").transform;
 		// The giant's attack lands on the frame the second hook takes hold.
-		while (Vector3.Distance(wire.position, new Vector3(hook.x, hook.y, 0)) > 100) Engine.Frame();
+		for (int i = 0; i < 60 && Vector3.Distance(wire.position, new Vector3(hook.x, hook.y, 0)) > 100; i++) Engine.Frame();
 		GiantAttacks();
 		Assert.Equal(4, Lives);
 		for (int i = 0; i < 600 && player.onDamage; i++) Engine.Frame();
