@@ -16,6 +16,8 @@ public class FireSparks : MonoBehaviour {
 
 	void Start () {
 		appearSpark = spark1;
+		defpos_spark1 = spark1.transform.localPosition;
+		defpos_spark1_2 = spark1_2.transform.localPosition;
 		defpos_spark2 = spark2.transform.localPosition;
 		defpos_spark2_2 = spark2_2.transform.localPosition;
 	}
@@ -31,8 +33,8 @@ public class FireSparks : MonoBehaviour {
 		// Only the leading spark of each pair is tested, and its partner is reset with it so the
 		// two stay a fixed distance apart.
 		if (spark1.transform.localPosition.y > (2500)) {
-			spark1.transform.localPosition = defpos_spark2;
-			spark1_2.transform.localPosition = defpos_spark2_2;
+			spark1.transform.localPosition = defpos_spark1;
+			spark1_2.transform.localPosition = defpos_spark1_2;
 		}
 		if (spark2.transform.localPosition.y > (2500)) {
 			spark2.transform.localPosition = defpos_spark2;

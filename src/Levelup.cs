@@ -790,7 +790,7 @@ public class Levelup : MonoBehaviour {
 				// in Crypt, the level sum and the PlayerPrefs mikasa mission, are encrypted here
 				// so that every field goes in the same form.
 				form.AddField("myHash",PlayerPrefs.GetString("myHash"));
-				form.AddField("totalscore_level",Crypt.GetInt("myScoreLVUPTotal" , 0));
+				form.AddField("totalscore_level",Crypt.GetRaw("myScoreLVUPTotal"));
 				
 				int totallevel = Crypt.GetInt("c1lv" , 0) + 
 						Crypt.GetInt("c2lv" , 0) + 
@@ -846,7 +846,7 @@ public class Levelup : MonoBehaviour {
 				float aTime = 0;
 				while(aTime < sec){
 						aTime += Time.deltaTime /2 ;
-						sprite.color = new Color(sprite.color.r ,sprite.color.g ,sprite.color.b , sec - aTime);
+						sprite.color = new Color(sprite.color.r ,sprite.color.g ,sprite.color.b , 1 - aTime/sec);
 						yield return 0;
 				}
 				if(cb != null) {cb();}

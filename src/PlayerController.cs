@@ -270,7 +270,7 @@ public class PlayerController : MonoBehaviour {
 						onFireFst = false;
 					}
 				}
-				else {
+				else if(!onStartFever && !onStartFeverEffect) {
 					rigidbody.useGravity = true;
 					// Forward speed never drops under 100 and falling speed is capped at 800; the
 					// ground speed cap is lower than the air cap.
@@ -509,7 +509,7 @@ public class PlayerController : MonoBehaviour {
 			onAttack = true;
 			audio.PlayOneShot(attackSE);
 		}
-		else if(c.collider.name == "EnemyAttack" && !onInv && !onFever && !onStartFever){
+		else if(c.collider.name == "EnemyAttack" && !onInv && !onFever && !onStartFever && !onStartFeverEffect){
 			anim.Play("damage");
 			onDamage = true;
 			onMove = false;

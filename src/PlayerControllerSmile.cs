@@ -175,6 +175,7 @@ public		 	    float feaverStartHeight;
 							}else{
 							
 								rigidbody.useGravity = false;
+								rigidbody.velocity = Vector3.zero;
 								onMove = false;
 								
 								// Rise at 550 units per second to the fever height. The exact
@@ -261,7 +262,7 @@ public		 	    float feaverStartHeight;
 										wireFst.SendMessage ("Come");
 										onFireFst = false;
 									}
-								} else {
+								} else if (!onStartFever && !onStartFeverEffect) {
 									rigidbody.useGravity = true;
 									if (!onGround) {
 									// Horizontal speed is kept between 100 and 1000 in the air and
@@ -482,7 +483,7 @@ public  GameObject Conny;
 						} else if (c.collider.name == "EnemyAttack") {
 							// Invincibility, fever and fever start all block damage; onInv then
 							// lasts one second in Update.
-							if(!onInv && !onFever && !onStartFever){
+							if(!onInv && !onFever && !onStartFever && !onStartFeverEffect){
 								anim.Play("damage");
 								onDamage = true;
 								onMove = false;

@@ -113,8 +113,8 @@ public class PlayerDataCreat : MonoBehaviour {
 
 	static int SecureRange (int min, int max) {
 		byte[] buf = new byte[4];
-		RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
-		rng.GetBytes(buf);
+		using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+			rng.GetBytes(buf);
 		uint r = BitConverter.ToUInt32(buf, 0);
 		// The modulo range excludes max, so the results run from 11111111 to 99999998; the modulo
 		// adds a slight bias.

@@ -34,8 +34,10 @@ myRankText = myRank.GetComponent<tk2dTextMesh>();
 }
 
 	void Start () {
-	// Mode 0 selects the normal score; 1 and 2 select myScoreH and myScoreEX.
-	StartCoroutine("GetScoreListMode", 0);
+	// Mode 0 selects the normal score; 1 and 2 select myScoreH and myScoreEX. The saved mode is asked
+	// for, as the mode button asks for it, so either reply fills the table with the same list.
+	int _mode = PlayerPrefs.GetInt("Mode");
+	StartCoroutine("GetScoreListMode", _mode >= 3 ? 0 : _mode);
 	}
 	
 	IEnumerator GetScoreListMode(int _mode){

@@ -135,6 +135,7 @@ public class SceneManager : MonoBehaviour {
 			}else if(RankingMemberCheckComponent.wwwtext != string.Empty){
 				Debug.Log(RankingMemberCheckComponent.wwwtext);
 			}
+			Destroy(dummy);
 			break;
 		}
 
@@ -221,7 +222,7 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	System.Collections.IEnumerator MoveSceneRegist() {
-		StartCoroutine(ScreenTransition("Result"));
+		StartCoroutine(ScreenTransition("Regist"));
 		yield return 0;
 	}
 	

@@ -62,8 +62,9 @@ public class SceneManagerStory : MonoBehaviour {
 		string xmlstring = Crypt.Decrypt(www.text);
 		Debug.Log(xmlstring);
 
+		// A failed request keeps the cached list.
 		string difficulty = Crypt.GetString("difficulty", string.Empty);
-		Crypt.SetString("StageConf" + difficulty, xmlstring);
+		if(www.error == null) Crypt.SetString("StageConf" + difficulty, xmlstring);
 		StartCoroutine(SetupStoryStageSelect());
 	}
 

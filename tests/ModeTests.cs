@@ -135,6 +135,16 @@ public class ModeTests : RunTest
 		Assert.True(giants.Length >= 5);
 		Assert.All(giants, g => Assert.StartsWith("SmileGiant", g.name));
 
+		// The fever climbs straight up, then its start effect holds the player and takes no hit.
+		PlayerControllerSmile player = Player.GetComponent<PlayerControllerSmile>();
+		for (int i = 0; i < 5; i++) Host.Run("send FeverStar CountStar");
+		for (int i = 0; i < 45 && player.onStartFever; i++) Engine.Frame();
+		Assert.False(player.onStartFever);
+		Vector3 held = Player.transform.position;
+		GiantAttacks();
+		Assert.Equal(held, Player.transform.position);
+		Assert.Equal(1, Lives);
+
 		for (int i = 0; i < 100; i++) Host.Run("send ScoreNum ApplyScore SmileGiant0(Clone)");
 		Engine.Frames(240);
 		Assert.Equal("Title", Application.loadedLevelName);

@@ -135,6 +135,12 @@ public class RunTests : RunTest
 		// From the ground to the fever height at 550 a second.
 		for (int i = 0; i < 45 && player.onStartFever; i++) Engine.Frame();
 		Assert.False(player.onStartFever);
+		// The start effect holds the player where the climb ended, and takes no hit.
+		Vector3 held = Player.transform.position;
+		GiantAttacks();
+		Assert.True(player.onStartFeverEffect);
+		Assert.Equal(held, Player.transform.position);
+		Assert.Equal(5, Lives);
 		for (int i = 0; i < 600 && !player.onFever; i++) Engine.Frame();
 		Assert.True(player.onFever);
 		for (int i = 0; i < 600 && player.onFever; i++) Engine.Frame();

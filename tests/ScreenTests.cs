@@ -26,6 +26,9 @@ public class ScreenTests : GameTest
 		Application.LoadLevel("ScreenTransition");
 		Engine.Frames(2);
 		Assert.Equal("Title", Application.loadedLevelName);
+
+		Play("send MainCamera MoveSceneRegist", "frames 40");
+		Assert.Equal("Regist", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -141,7 +144,9 @@ public class ScreenTests : GameTest
 		Assert.Equal(0, Crypt.GetInt("StoryBonusCount_1"));
 		Assert.Equal("訓練兵", Crypt.GetString("myRank"));
 		Assert.Equal("locked", Crypt.GetString("jeanMission"));
-		Assert.Contains("char1score_level=" + Uri.EscapeDataString(Crypt.GetRaw("c1total")), Stored("http://ranking-server.example/shingekirittai/ranktotal_update.php"));
+		string report = Stored("http://ranking-server.example/shingekirittai/ranktotal_update.php");
+		Assert.Contains("char1score_level=" + Uri.EscapeDataString(Crypt.GetRaw("c1total")), report);
+		Assert.Contains("totalscore_level=" + Uri.EscapeDataString(Crypt.GetRaw("myScoreLVUPTotal")), report);
 	}
 
 	[Fact]

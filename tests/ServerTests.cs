@@ -79,6 +79,18 @@ public class StorySelectTests : GameTest
 		Engine.Frames(30);
 		Assert.Equal(1, GameObject.Find("ScrollContainer").transform.childCount);
 
+		// A failed download in the next hour keeps the cached list.
+		string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "story.xml");
+		File.Move(file, file + ".off");
+		try
+		{
+			PlayerPrefs.SetString("lastLoadStage", "2000010100");
+			Application.LoadLevel("StorySelect");
+			Engine.Frames(30);
+			Assert.Equal(1, GameObject.Find("ScrollContainer").transform.childCount);
+		}
+		finally { File.Move(file + ".off", file); }
+
 		Play("send StoryStageButton(Clone) moveStoryStageChar3", "frames 60");
 		Assert.Equal("GameMainStory", Application.loadedLevelName);
 		Assert.Equal(5, PlayerPrefs.GetInt("Mode"));

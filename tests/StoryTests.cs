@@ -41,6 +41,16 @@ public class StoryTests : RunTest
 		Assert.True(Manager.fire_sparks.activeSelf);
 		Assert.Equal("FeverCamera", Manager.FireSparksInFeverCam.transform.parent.name);
 		Assert.False(Manager.FireSparksInFeverCam.activeSelf);
+		// Each spark pair loops back to its own start.
+		Application.LoadLevel("GameMainStory");
+		Engine.Frame();
+		FireSparks sparks = Manager.fire_sparks.GetComponent<FireSparks>();
+		sparks.spark1.transform.localPosition = new Vector3(0, 1000, 0);
+		sparks.spark1_2.transform.localPosition = new Vector3(0, 900, 0);
+		Engine.Frames(5);
+		for (int i = 0; i < 200 && sparks.spark1.transform.localPosition.y > 1000; i++) Engine.Frame();
+		Assert.Equal(new Vector3(0, 1000, 0), sparks.spark1.transform.localPosition);
+		Assert.Equal(new Vector3(0, 900, 0), sparks.spark1_2.transform.localPosition);
 
 		Stage("StoryStage", "StageStoryUtgardCastle");
 		Assert.Equal("StageStoryUtgardCastle2", Crypt.GetString("StoryStage"));
