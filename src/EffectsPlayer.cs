@@ -47,8 +47,8 @@ public class EffectsPlayer : MonoBehaviour {
 	void HandledAnimationEvent(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNo){
 		// Plays attackSE only on frames of "specialAttack" whose event info is "kiru".
 		if (clip.name == "specialAttack") {
-			tk2dSpriteAnimationFrame ag_frame = clip.GetFrame(frameNo);
-			if(ag_frame.eventInfo == "kiru"){
+			tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNo);
+			if(frame.eventInfo == "kiru"){
 				audio.PlayOneShot(attackSE);
 			}
 		}

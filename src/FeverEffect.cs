@@ -30,9 +30,9 @@ public class FeverEffect : MonoBehaviour {
 	}
 	void HandledAnimationEvent(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNo){
 		if (clip.name == "change") {
-			tk2dSpriteAnimationFrame ag_frame = clip.GetFrame(frameNo);
+			tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNo);
 			// Hides the effect first, then sends OnFever to the player.
-			if(ag_frame.eventInfo == "FeverChangeEffectStop"){
+			if(frame.eventInfo == "FeverChangeEffectStop"){
 				OffEmit();
 				player.SendMessage("OnFever");
 			}

@@ -3,7 +3,7 @@ using UnityEngine;
 public class HitAttackRivay : MonoBehaviour {
 	
 	public GameObject parent;
-	public Vector3 aaa;
+	public Vector3 hitVelocity;
 
 	void Start () {
 	
@@ -14,7 +14,7 @@ public class HitAttackRivay : MonoBehaviour {
 			if(this.name == "AttackCollider"){
 				c.transform.parent.SendMessage("HitDamage");
 				
-				aaa = parent.rigidbody.velocity;
+				hitVelocity = parent.rigidbody.velocity;
 				
 				// The boost is skipped once x velocity reaches 1000, so repeated hits don't stack
 				// without limit.

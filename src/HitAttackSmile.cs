@@ -3,7 +3,7 @@ using UnityEngine;
 public class HitAttackSmile : MonoBehaviour {
 
 	public GameObject parent;
-	public Vector3 aaa;
+	public Vector3 hitVelocity;
 
 	void Start () {
 	
@@ -14,7 +14,7 @@ public class HitAttackSmile : MonoBehaviour {
 			if(this.name == "AttackCollider"){
 				c.transform.parent.SendMessage("HitDamage");
 				
-				aaa = parent.rigidbody.velocity;
+				hitVelocity = parent.rigidbody.velocity;
 				
 				// Skipped at 1000 or more on x; each hit adds (300, 100, 0).
 				if(parent.rigidbody.velocity.x < 1000){

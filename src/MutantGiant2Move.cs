@@ -19,7 +19,7 @@ public class MutantGiant2Move : MonoBehaviour
 		public AudioClip voiceSE;
 
 		private float speed = 1500;
-		private float a = 800;
+		private float forwardSpeed = 800;
 		public Vector3 defaultPosition;
 		public int mode;
 
@@ -116,7 +116,7 @@ public class MutantGiant2Move : MonoBehaviour
 								// cannot stack another 800 right / 1500 up push.
 								if (move_stat == "stay") {
 										Debug.Log ("jump");
-										rigidbody.AddForce (Vector3.right * a + Vector3.up * speed, ForceMode.VelocityChange);
+										rigidbody.AddForce (Vector3.right * forwardSpeed + Vector3.up * speed, ForceMode.VelocityChange);
 			
 										move_stat = "jump";
 								}

@@ -104,10 +104,10 @@ public class PlayerConnyController : MonoBehaviour {
 	void HandledAnimationEvent (tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNo)
 	{
 		if(clip.name=="specialAttack"){
-			tk2dSpriteAnimationFrame sc = clip.GetFrame(frameNo);
+			tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNo);
 			// Only frames tagged with this event play the attack sound; other event frames of the
 			// clip do nothing.
-			if(sc.eventInfo=="kiru"){
+			if(frame.eventInfo=="kiru"){
 				audio.PlayOneShot(attackSE);
 			}
 		}

@@ -564,8 +564,8 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 		if(char_name=="Rivay" && clip.name=="tame"){
-			tk2dSpriteAnimationFrame sc = clip.GetFrame(frameNo);
-			if(sc.eventInfo=="RivayFlySordStart"){
+			tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNo);
+			if(frame.eventInfo=="RivayFlySordStart"){
 				rivayStartFever.SetActive(true);
 				rivayStartFever.SendMessage("FeaverStart");
 			}

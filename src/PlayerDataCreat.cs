@@ -12,10 +12,10 @@ public class PlayerDataCreat : MonoBehaviour {
 		// Sent as the version query parameter by the ranking requests.
 		PlayerPrefs.SetString("version", "326");
 		
-	 	string BIdeltail = "Easy";
+	 	string difficulty = "Easy";
 
-		if(Crypt.HasKey("hightStory"+BIdeltail) == false){
-			Crypt.SetInt("hightStory"+ BIdeltail ,34);
+		if(Crypt.HasKey("hightStory"+difficulty) == false){
+			Crypt.SetInt("hightStory"+ difficulty ,34);
 		}
 		
 		
