@@ -32,11 +32,11 @@ public class FireSparks : MonoBehaviour {
 		spark2_2.transform.localPosition += Vector3.left*10 + Vector3.up*15;
 		// Only the leading spark of each pair is tested, and its partner is reset with it so the
 		// two stay a fixed distance apart.
-		if (spark1.transform.localPosition.y > (2500)) {
+		if (spark1.transform.localPosition.y > 2500) {
 			spark1.transform.localPosition = defpos_spark1;
 			spark1_2.transform.localPosition = defpos_spark1_2;
 		}
-		if (spark2.transform.localPosition.y > (2500)) {
+		if (spark2.transform.localPosition.y > 2500) {
 			spark2.transform.localPosition = defpos_spark2;
 			spark2_2.transform.localPosition = defpos_spark2_2;
 		}

@@ -117,7 +117,7 @@ public class GameManagerStory : MonoBehaviour {
 		switch (Crypt.GetString("StoryStage", "StageStoryTown")) {
 		case "StageStorySunset":
 			//Sunset専用
-			skyScp = (GameObject)Instantiate((GameObject)Resources.Load("StorySkySunset2"));
+			skyScp = (GameObject)Instantiate(Resources.Load("StorySkySunset2"));
 			
 			//ステージ名,プレイタイム、巨人討伐数の文字色
 			tk2dTextMesh StageNamecolor = GameObject.Find("StageName").GetComponent<tk2dTextMesh>();
@@ -133,7 +133,7 @@ public class GameManagerStory : MonoBehaviour {
 			
 			break;
 		case "StageStoryWallSide":
-			skyScp = (GameObject)Instantiate((GameObject)Resources.Load("StorySkySunset"));
+			skyScp = (GameObject)Instantiate(Resources.Load("StorySkySunset"));
 			//WallSideの場合のみ、fire_sparksを有効化
 			fire_sparks.SetActive (true);
 			//FeverHumanの場合、火の粉を起動するためにFeverCameraを探してFireSparksのコピーを生成しておく
@@ -150,10 +150,10 @@ public class GameManagerStory : MonoBehaviour {
 			}
 			break;
 		case "StageStoryWallOutside":
-			skyScp = (GameObject)Instantiate((GameObject)Resources.Load("StorySkyWallOutside"));
+			skyScp = (GameObject)Instantiate(Resources.Load("StorySkyWallOutside"));
 			break;
 		case "StageStoryUtgardCastle":
-			skyScp = (GameObject)Instantiate((GameObject)Resources.Load("StorySkyUtgardCastle"));
+			skyScp = (GameObject)Instantiate(Resources.Load("StorySkyUtgardCastle"));
 			//UtgardCastle専用
 			StageNamecolor = GameObject.Find("StageName").GetComponent<tk2dTextMesh>();
 			StageNamecolor.color = Color.white;
@@ -167,7 +167,7 @@ public class GameManagerStory : MonoBehaviour {
 			Numcolor.Commit();
 			break;
 		default:
-			skyScp = (GameObject)Instantiate((GameObject)Resources.Load("StorySky"));
+			skyScp = (GameObject)Instantiate(Resources.Load("StorySky"));
 			break;
 		}
      	// Every branch assigns skyScp, so parenting it to the main camera never sees null unless a
@@ -384,7 +384,7 @@ public class GameManagerStory : MonoBehaviour {
 		}
 		
 		if(su < PlayerPrefs.GetInt("bigNendRate", 5)){
-			((Component)adFull).SendMessage("Disp");
+			adFull.SendMessage("Disp");
 		}
 		Debug.Log("aaaa");
 		adIconResult.Show();

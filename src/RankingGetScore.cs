@@ -55,8 +55,7 @@ myRankText = myRank.GetComponent<tk2dTextMesh>();
 		Debug.Log("_rank=" + _rank);
 		Debug.Log("_rank[decrypt]=" + Crypt.GetString("myRank"));
 
-		byte[] tempb = System.Text.Encoding.UTF8.GetBytes(Crypt.GetString("myRank"));
-		Debug.Log("_rank[byte]=" + System.BitConverter.ToString(tempb));
+		Debug.Log("_rank[byte]=" + System.BitConverter.ToString(System.Text.Encoding.UTF8.GetBytes(Crypt.GetString("myRank"))));
 
 
 		WWWForm form = new WWWForm();

@@ -32,7 +32,7 @@ public class SceneManager : MonoBehaviour {
 		// WaitForSeconds runs on scaled time, so at timeScale 0.001 a wait of 0.5 × 0.001 is still
 		// about 0.5 s of real time.
 		Time.timeScale = 0.001f;
-		yield return new WaitForSeconds((0.5f * Time.timeScale));
+		yield return new WaitForSeconds(0.5f * Time.timeScale);
 		Application.LoadLevel("ScreenTransition");
 	}
 

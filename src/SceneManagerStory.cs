@@ -157,7 +157,7 @@ public class SceneManagerStory : MonoBehaviour {
 
 		// Scroll position is the highest story reached divided by the stage count. For example, 10
 		// of 20 gives 0.5. If there are no stages, this is 0/0.
-		ScrollArea.SetScrollPercentWithoutEvent((float)Crypt.GetInt("hightStory" + difficulty, 0) / (float)stageList.Count);
+		ScrollArea.SetScrollPercentWithoutEvent((float)Crypt.GetInt("hightStory" + difficulty, 0) / stageList.Count);
 
 		loading.SetActive(false);
 	}

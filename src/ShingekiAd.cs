@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 //GameOver時に表示される広告を表示，操作するScript
@@ -28,8 +27,8 @@ public class ShingekiAd : MonoBehaviour{
 		// GetComponent.
 		web = gameObject.AddComponent<WebViewObject>();
 		// The message callback ignores every message from the page.
-		web.Init((Action<string> )((string msg) => {
-		}));
+		web.Init((msg) => {
+		});
 		web.LoadURLWithData(url);
 		web.SetVisibility(true);
 		web.fitGameObject(adbase, camera);
