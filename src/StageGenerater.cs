@@ -119,12 +119,8 @@ public class StageGenerater : MonoBehaviour {
 			// Foes are spaced 350 apart starting 800 ahead of the runner, e.g. i=0 at x+800 and
 			// i=24 at x+9200.
 			for (int i = 0; i < FeverGiantCount; i ++) {
-				
-				float numT = 350.0f;
-				float numP = 450.0f;
-				
 				Instantiate(enemy, 
-					new Vector3(player.transform.position.x, enemy.transform.position.y, enemy.transform.position.z) + Vector3.right * numP + Vector3.right * numT * (i + 1),
+					new Vector3(player.transform.position.x, enemy.transform.position.y, enemy.transform.position.z) + Vector3.right * 450.0f + Vector3.right * 350.0f * (i + 1),
 					transform.rotation);
 			}
 			

@@ -101,12 +101,8 @@ public class StageGeneraterMusouRivay : MonoBehaviour {
 						
 			// Fever wave size is fixed at 25 here, with no per-character override.
 			for (int i = 0; i < 25; i ++) {
-				
-				float numT = 350.0f;
-				float numP = 450.0f;
-				
 				Instantiate(enemy, 
-					new Vector3(player.transform.position.x, enemy.transform.position.y, enemy.transform.position.z) + Vector3.right * numP + Vector3.right * numT * (i + 1),
+					new Vector3(player.transform.position.x, enemy.transform.position.y, enemy.transform.position.z) + Vector3.right * 450.0f + Vector3.right * 350.0f * (i + 1),
 					transform.rotation);
 			}
 			

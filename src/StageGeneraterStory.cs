@@ -101,13 +101,11 @@ public class StageGeneraterStory : MonoBehaviour {
 
 			enemy = (GameObject)Resources.Load("Giant0");
 
-			navi.SendMessage("Caution",("Fever")); // ギガースパネル
+			navi.SendMessage("Caution","Fever"); // ギガースパネル
 			for(int i=0;i<FeverGiantCount;i++) {
-				float rangeX=350.0f;
-				float rangeX2=450.0f;
 				// Giants are spaced 350 apart, starting 800 ahead of the player: i=0 gives x+800,
 				// i=1 gives x+1150.
-				Instantiate (enemy, new Vector3(player.transform.position.x,enemy.transform.position.y,enemy.transform.position.z)+Vector3.right*rangeX2 + Vector3.right*rangeX*(i+1), transform.rotation);
+				Instantiate (enemy, new Vector3(player.transform.position.x,enemy.transform.position.y,enemy.transform.position.z)+Vector3.right*450.0f + Vector3.right*350.0f*(i+1), transform.rotation);
 			}
 
 			feverEnemyGene = true;
@@ -356,7 +354,7 @@ public class StageGeneraterStory : MonoBehaviour {
 		}
 
 
-		navi.SendMessage("Caution",(enemy.name)); // ギガースパネル
+		navi.SendMessage("Caution",enemy.name); // ギガースパネル
 
 		yield return 0;
 	
