@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 8: the character specials.</summary>
+/// <summary>The character specials.</summary>
 public class SpecialsTests : RunTest
 {
 	static PlayerController Fever()
@@ -62,7 +62,7 @@ public class SpecialsTests : RunTest
 	}
 }
 
-/// <summary>Job 9: the Mikasa and Ani challenges.</summary>
+/// <summary>The Mikasa and Ani challenges.</summary>
 public class MissionTests : RunTest
 {
 	static void Kills(int count)
@@ -117,7 +117,7 @@ public class MissionTests : RunTest
 	}
 }
 
-/// <summary>Jobs 10 and 11: the smile and musou modes.</summary>
+/// <summary>The smile and musou modes.</summary>
 public class ModeTests : RunTest
 {
 	[Fact]

@@ -55,7 +55,7 @@ public abstract class RunTest : GameTest
 	}
 }
 
-/// <summary>Job 7: a run in the arcade modes.</summary>
+/// <summary>A run in the arcade modes.</summary>
 public class RunTests : RunTest
 {
 	[Fact]

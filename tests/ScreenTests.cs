@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5, 6, 14 and 15: the screens around the runs.</summary>
+/// <summary>The screens around the runs.</summary>
 public class ScreenTests : GameTest
 {
 	static T Script<T>() where T : Component { return GameObject.Find("MainCamera").GetComponent<T>(); }

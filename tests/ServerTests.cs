@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: the settings download, from the stand-in server.</summary>
+/// <summary>The settings download, from the stand-in server.</summary>
 public class SettingsTests : GameTest
 {
 	[Fact]
@@ -45,7 +45,7 @@ public class SettingsTests : GameTest
 	}
 }
 
-/// <summary>Job 12: the story stage select, from the server's stage list.</summary>
+/// <summary>The story stage select, from the server's stage list.</summary>
 public class StorySelectTests : GameTest
 {
 	static StorySelectButton Button(int storyNumber)
@@ -100,7 +100,7 @@ public class StorySelectTests : GameTest
 	}
 }
 
-/// <summary>Job 16: the ranking, and the server-reaching parts of jobs 13, 14 and 15.</summary>
+/// <summary>The ranking, and the server-reaching parts of the story run, the result and the level-up screens.</summary>
 public class RankingTests : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: a story run, with the stage settings StorySelectButton writes.</summary>
+/// <summary>A story run, with the stage settings StorySelectButton writes.</summary>
 public class StoryTests : RunTest
 {
 	static GameManagerStory Manager { get { return GameObject.Find("MainCamera").GetComponent<GameManagerStory>(); } }

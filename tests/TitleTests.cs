@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 4: the title boot, run through the host's Title scene.</summary>
+/// <summary>The title boot, run through the host's Title scene.</summary>
 public class TitleTests : GameTest
 {
 	static bool OnScreen(string panel) { return GameObject.Find(panel).transform.position.x == 320; }
